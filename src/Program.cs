@@ -18,8 +18,12 @@ namespace ExportUI
                 File.WriteAllText(readPathFile, Application.StartupPath);
             }
             GlobalVars.openDirPath = File.ReadAllText(readPathFile);
-            // A cancelled dialog returns null, and Path.Combine then throws on the null path.
             GlobalVars.openDirPath = ReadFile.GetOpenDirPath(GlobalVars.openDirPath, "获取UI文件路径");
+            // A cancelled dialog returns null and ends the run, leaving readpath.txt as it was.
+            if (GlobalVars.openDirPath == null)
+            {
+                return;
+            }
             File.WriteAllText(readPathFile, GlobalVars.openDirPath);
             string uiPath = Path.Combine(GlobalVars.openDirPath, "UI");
             ToolUtils.Log("UI文件路径：", uiPath);
@@ -54,12 +58,12 @@ namespace ExportUI
             // and the rest still run.
             GlobalVars.JsonTempObjects.ForEach((obj) =>
             {
-                UITemp uiTemp = new UITemp(obj);
-                ToolUtils.LogColorLine(uiTemp.uiName, ConsoleColor.Green);
-                Console.WriteLine(uiTemp.RootCanvas);
-                ToolUtils.Log("开始写入");
                 try
                 {
+                    UITemp uiTemp = new UITemp(obj);
+                    ToolUtils.LogColorLine(uiTemp.uiName, ConsoleColor.Green);
+                    Console.WriteLine(uiTemp.RootCanvas);
+                    ToolUtils.Log("开始写入");
                     TSTemplate.WriteTsScript(uiTemp);
                 }
                 catch (Exception ex)

@@ -20,6 +20,7 @@ namespace ExportUI
             {
                 FolderBrowserDialog ofd = new FolderBrowserDialog();
                 ofd.SelectedPath = defpath;
+                ofd.Description = title;
                 if (ofd.ShowDialog() == DialogResult.OK)
                 {
                     path = ofd.SelectedPath;

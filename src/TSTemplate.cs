@@ -13,8 +13,9 @@ namespace ExportUI
         private static List<string> ConvertTempUIToTS(UITemp ui)
         {
             List<string> list = new List<string>();
-            // innerDirPath ends with a backslash, so "Sub\\" plus "Main" gives "UI/Sub/Main.ui".
-            list.Add(" @UI.UICallOnly('UI/" + ui.innerDirPath.Replace("\\", "/") + ui.uiName + ".ui')");
+            // innerDirPath starts at the project folder and ends with a backslash, so "UI\\Sub\\" plus
+            // "Main" gives "UI/Sub/Main.ui".
+            list.Add(" @UI.UICallOnly('" + ui.innerDirPath.Replace("\\", "/") + ui.uiName + ".ui')");
             list.Add("export default class " + ui.uiName + "_Generate extends UI.UIBehavior {");
             List<KeyValuePair<string, string>> privateBuild = new List<KeyValuePair<string, string>>();
             List<KeyValuePair<string, UIItem>> targets = new List<KeyValuePair<string, UIItem>>();

@@ -81,21 +81,22 @@ namespace ExportUI
         /// For each descendant, emits a method that assigns this.A.B from the flat field this.A$B;
         /// the key is the method name called in onAwake.
         /// </summary>
-        public List<KeyValuePair<string, string>> BuildPrivateVarableInit(string pName)
+        public List<KeyValuePair<string, string>> BuildPrivateVarableInit(string pName, string pPath = null)
         {
             var ret = new List<KeyValuePair<string, string>>();
             string _pName = pName.Length > 0 ? (pName + "$") : "";
+            // The dotted path is joined from the names themselves; at the top level it is pName.
+            pPath = pPath ?? pName;
+            string _pPath = pPath.Length > 0 ? (pPath + ".") : "";
             for (int i = 0; i < children.Count; i++)
             {
                 var child = children[i];
                 var name = new StringBuilder();
                 name.Append(_pName).Append(child.name ?? "");
                 var childValue = new StringBuilder();
-                // Replace turns every "$" into ".", so a name that itself contains "$" ends up
-                // with a wrong property path.
-                childValue.Append("    private init_").Append($"{name}() ").Append("{").Append($"this.{name.ToString().Replace('$', '.')} = this.{name}").Append("}");
+                childValue.Append("    private init_").Append($"{name}() ").Append("{").Append($"this.{_pPath}{child.name} = this.{name}").Append("}");
                 ret.Add(new KeyValuePair<string, string>("init_" + name.ToString(), childValue.ToString()));
-                var childList = child.BuildPrivateVarableInit(name.ToString());
+                var childList = child.BuildPrivateVarableInit(name.ToString(), _pPath + child.name);
                 if (childList.Count > 0)
                 {
                     ret.AddRange(childList);

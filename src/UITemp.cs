@@ -21,7 +21,8 @@ namespace ExportUI
             json = _json;
             // json.path must start with openDirPath; e.g. "D:\\P\\UI\\Sub\\Main.ui" gives
             // innerDirPath "UI\\Sub\\" and uiName "Main".
-            string innerPath = json.path.Remove(0, GlobalVars.openDirPath.Length);
+            // Mono's "/" separators become "\\", so the rest splits as on Windows.
+            string innerPath = json.path.Remove(0, GlobalVars.openDirPath.Length).Replace('/', '\\');
             if (innerPath.StartsWith("\\"))
             {
                 innerPath = innerPath.Substring(1);

@@ -16,20 +16,20 @@ namespace ExportUI
 
             // The folder dialog needs a single-threaded apartment, which the console main thread
             // does not have here, so it runs on its own STA thread.
-            Thread dlgt = new Thread(() =>
+            Thread dialogThread = new Thread(() =>
             {
-                FolderBrowserDialog ofd = new FolderBrowserDialog();
-                ofd.SelectedPath = defpath;
-                ofd.Description = title;
-                if (ofd.ShowDialog() == DialogResult.OK)
+                FolderBrowserDialog dialog = new FolderBrowserDialog();
+                dialog.SelectedPath = defpath;
+                dialog.Description = title;
+                if (dialog.ShowDialog() == DialogResult.OK)
                 {
-                    path = ofd.SelectedPath;
+                    path = dialog.SelectedPath;
                 }
             });
-            dlgt.SetApartmentState(ApartmentState.STA);
-            dlgt.Start();
+            dialogThread.SetApartmentState(ApartmentState.STA);
+            dialogThread.Start();
             // Busy-waits until the dialog thread ends; path holds null unless the user pressed OK.
-            while (dlgt.ThreadState != ThreadState.Stopped)
+            while (dialogThread.ThreadState != ThreadState.Stopped)
             {
             }
             return path;

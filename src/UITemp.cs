@@ -71,7 +71,7 @@ namespace ExportUI
         {
             foreach (var item in _rootJson.objValues)
             {
-                if (checkCanvas(item.Key))
+                if (isElementKey(item.Key))
                 {
                     // Only keys starting with "MW" and containing "_" count as elements; other
                     // properties are ignored.
@@ -95,7 +95,7 @@ namespace ExportUI
                 {
                     name = item.Value.value;
                 }
-                else if (checkCanvas(item.Key))
+                else if (isElementKey(item.Key))
                 {
                     children.Add(item.Value);
                 }
@@ -109,7 +109,7 @@ namespace ExportUI
             return ret;
         }
 
-        private bool checkCanvas(string key)
+        private bool isElementKey(string key)
         {
             return key.StartsWith("MW") && key.Contains("_");
         }

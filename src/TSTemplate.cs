@@ -22,7 +22,7 @@ namespace ExportUI
             for (int i = 0; i < ui.RootCanvas.children.Count; i++)
             {
                 var child = ui.RootCanvas.children[i];
-                privateBuild.AddRange(child.BuildPrivateVarableInit(child.name));
+                privateBuild.AddRange(child.BuildPrivateVariableInit(child.name));
                 list.Add(child.ToTsScript("protected", ""));
                 targets.AddRange(child.GetDeepItems((obj) =>
                 {

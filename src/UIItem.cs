@@ -81,7 +81,7 @@ namespace ExportUI
         /// For each descendant, emits a method that assigns this.A.B from the flat field this.A$B;
         /// the key is the method name called in onAwake.
         /// </summary>
-        public List<KeyValuePair<string, string>> BuildPrivateVarableInit(string pName, string pPath = null)
+        public List<KeyValuePair<string, string>> BuildPrivateVariableInit(string pName, string pPath = null)
         {
             var ret = new List<KeyValuePair<string, string>>();
             string _pName = pName.Length > 0 ? (pName + "$") : "";
@@ -96,7 +96,7 @@ namespace ExportUI
                 var childValue = new StringBuilder();
                 childValue.Append("    private init_").Append($"{name}() ").Append("{").Append($"this.{_pPath}{child.name} = this.{name}").Append("}");
                 ret.Add(new KeyValuePair<string, string>("init_" + name.ToString(), childValue.ToString()));
-                var childList = child.BuildPrivateVarableInit(name.ToString(), _pPath + child.name);
+                var childList = child.BuildPrivateVariableInit(name.ToString(), _pPath + child.name);
                 if (childList.Count > 0)
                 {
                     ret.AddRange(childList);

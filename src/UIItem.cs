@@ -54,11 +54,11 @@ namespace ExportUI
         public string ToTsScript(string flag = "protected", string pName = "")
         {
             string markStr = "   @UI.UIMarkPath('" + FindPath + "')";
-            string type = GetChildrenDeepType();
+            string deepType = GetChildrenDeepType();
             // Nested fields are flattened with "$": child B of A becomes "A$B". Fields below the
             // top level are private.
             string myName = (pName.Length > 0 ? (pName + "$") : "") + this.name;
-            var selfDefine = "   " + flag + " " + myName + ": " + type + " = undefined;";
+            var selfDefine = "   " + flag + " " + myName + ": " + deepType + " = undefined;";
             if (children.Count <= 0)
             {
 
@@ -66,14 +66,14 @@ namespace ExportUI
             }
             else
             {
-                StringBuilder list = new StringBuilder();
-                list.Append(markStr + "\n" + selfDefine);
+                StringBuilder sb = new StringBuilder();
+                sb.Append(markStr + "\n" + selfDefine);
                 for (int i = 0; i < children.Count; i++)
                 {
                     var child = children[i];
-                    list.Append("\n").Append(child.ToTsScript("private", myName));
+                    sb.Append("\n").Append(child.ToTsScript("private", myName));
                 }
-                return list.ToString();
+                return sb.ToString();
             }
         }
 
@@ -91,12 +91,12 @@ namespace ExportUI
             for (int i = 0; i < children.Count; i++)
             {
                 var child = children[i];
-                var name = new StringBuilder();
-                name.Append(_pName).Append(child.name ?? "");
+                var fieldName = new StringBuilder();
+                fieldName.Append(_pName).Append(child.name ?? "");
                 var childValue = new StringBuilder();
-                childValue.Append("    private init_").Append($"{name}() ").Append("{").Append($"this.{_pPath}{child.name} = this.{name}").Append("}");
-                ret.Add(new KeyValuePair<string, string>("init_" + name.ToString(), childValue.ToString()));
-                var childList = child.BuildPrivateVariableInit(name.ToString(), _pPath + child.name);
+                childValue.Append("    private init_").Append($"{fieldName}() ").Append("{").Append($"this.{_pPath}{child.name} = this.{fieldName}").Append("}");
+                ret.Add(new KeyValuePair<string, string>("init_" + fieldName.ToString(), childValue.ToString()));
+                var childList = child.BuildPrivateVariableInit(fieldName.ToString(), _pPath + child.name);
                 if (childList.Count > 0)
                 {
                     ret.AddRange(childList);

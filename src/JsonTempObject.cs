@@ -41,11 +41,11 @@ namespace ExportUI
                 case JTokenType.Array:
                     var arrObj = tk.ToObject<JArray>();
                     ret.arrValues = new List<JsonTempObject>();
-                    var c_i = 0;
+                    var index = 0;
                     foreach (var child in arrObj)
                     {
-                        ret.arrValues.Add(ConvertJson(child, c_i.ToString(), ret, ret.level + 1));
-                        c_i++;
+                        ret.arrValues.Add(ConvertJson(child, index.ToString(), ret, ret.level + 1));
+                        index++;
                     }
                     break;
                 case JTokenType.Object:

@@ -33,10 +33,9 @@ namespace ExportUI
                 var filePath = uiFiles[i].FullName;
                 // Metadata sits next to each layout file, e.g. "Main.ui.meta" for "Main.ui".
                 var metaPath = filePath + ".meta";
-                JObject obj = null;
                 try
                 {
-                    obj = JObject.Parse(File.ReadAllText(filePath));
+                    JObject obj = JObject.Parse(File.ReadAllText(filePath));
                     JsonTempObject tmp = JsonTempObject.ConvertJson(obj, "Root");
                     tmp.path = filePath;
                     // Added before the meta file is read, so a bad or missing meta file still
